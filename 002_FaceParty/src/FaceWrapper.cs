@@ -1,0 +1,17 @@
+using FaceParty.Common;
+
+
+namespace FaceParty
+{
+    /// <summary>
+    /// Holds a Face in a reference that FaceLayout instances can share.
+    /// </summary>
+    public class FaceWrapper
+    {
+        public Face Face
+        {
+            get;
+            set;
+        }
+    }
+}
