@@ -73,6 +73,16 @@ namespace FaceParty
             task.Show();
         }
 
+        private void HelpButton_Click(object sender, RoutedEventArgs e)
+        {
+            this.NavigationService.Navigate(new Uri("/Help.xaml", UriKind.Relative));
+        }
+
+        private void AboutButton_Click(object sender, RoutedEventArgs e)
+        {
+            this.NavigationService.Navigate(new Uri("/About.xaml", UriKind.Relative));
+        }
+
         void NavigationService_Navigated(object sender, System.Windows.Navigation.NavigationEventArgs e)
         {
             // The handler detaches itself only after a photo is set; if none is set it stays
