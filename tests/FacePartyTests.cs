@@ -60,6 +60,8 @@ namespace Tests
             Assert.Same(CurrentApp.RootFrame, Application.Current.RootVisual);
             Assert.Equal(saved.PhotoManager.Photos[0].FileName, CurrentApp.Persistence.PhotoManager.Photos[0].FileName);
             Assert.Single(page.RecentList.Children);
+            string shown = Phone.Shown(() => page.Dispatcher.BeginInvoke(() => { throw new InvalidOperationException("lost"); }));
+            Assert.Contains("lost", shown);
         }
 
         [Fact]
@@ -87,8 +89,10 @@ namespace Tests
             using (var store = IsolatedStorageFile.GetUserStoreForApplication())
                 Assert.False(store.FileExists(newer.FileName));
 
+            Persistence before = CurrentApp.Persistence;
             PhoneApplicationService.Current.RaiseDeactivated();
             PhoneApplicationService.Current.RaiseActivated();
+            Assert.NotSame(before, CurrentApp.Persistence);
             Assert.Equal(older.FileName, Assert.Single(CurrentApp.Persistence.PhotoManager.Photos).FileName);
 
             PhoneApplicationService.Current.RaiseClosing();
@@ -113,20 +117,13 @@ namespace Tests
             Assert.InRange(place.TranslateY + mark.Height / 2, 260 * 0.6 + 168 - 3, 260 * 0.6 + 168 + 3);
             frame.GoBack();
 
-            var output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(output);
-            try
+            Environment.SetEnvironmentVariable("PHONE_PHOTO_CHOOSER", Phone.Png("none.png", 400, 300, (x, y) => 128));
+            string shown = Phone.Shown(() =>
             {
-                Environment.SetEnvironmentVariable("PHONE_PHOTO_CHOOSER", Phone.Png("none.png", 400, 300, (x, y) => 128));
                 main.AddButton.Tap();
                 Phone.WaitUntil(() => frame.Content == main);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Contains(Strings.noneFaceDetectionState, output.ToString());
+            });
+            Assert.Contains(Strings.noneFaceDetectionState, shown);
             Assert.Same(main.AddPhotoItem, main.MainPanorama.DefaultItem);
             Assert.False(MainPage.IsBackFromFaceDetectionFailed);
 
@@ -161,20 +158,12 @@ namespace Tests
             main.AboutButton.Tap();
             var about = Assert.IsType<About>(frame.Content);
 
-            var output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(output);
-            try
+            string[] shown = Phone.Shown(() =>
             {
                 about.RateButton.Tap();
                 about.RateButton.Tap();
                 about.EmailButton.Tap();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            string[] shown = output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            }).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal(2, shown.Length);
             Assert.StartsWith("Marketplace", shown[0]);
             Assert.Equal("E-mail to feedback@mail.example, subject: Face Party Feedback", shown[1]);

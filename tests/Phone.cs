@@ -34,6 +34,23 @@ namespace Tests
             Assert.True(condition());
         }
 
+        /// <summary>What the phone shows outside the app (standard output) while action runs.</summary>
+        internal static string Shown(Action action)
+        {
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
         /// <summary>Writes a gray PNG of gray(x, y) and returns its path.</summary>
         internal static string Png(string name, int width, int height, Func<int, int, byte> gray)
         {
