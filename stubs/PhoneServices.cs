@@ -139,14 +139,15 @@ namespace Microsoft.Devices
             string path = Environment.GetEnvironmentVariable("PHONE_CAMERA_FRAME");
             if (string.IsNullOrEmpty(path))
                 return new WriteableBitmap(640, 480);
-            if (path != framePath || File.GetLastWriteTimeUtc(path) != frameTime)
+            DateTime time = File.GetLastWriteTimeUtc(path);
+            if (path != framePath || time != frameTime)
             {
                 var image = new BitmapImage();
                 using (Stream stream = File.OpenRead(path))
                     image.SetSource(stream);
                 frame = new WriteableBitmap(image);
                 framePath = path;
-                frameTime = File.GetLastWriteTimeUtc(path);
+                frameTime = time;
             }
             return frame;
         }
