@@ -87,6 +87,7 @@ namespace Microsoft.Phone.Controls
         public NavigationContext NavigationContext { get; internal set; }
 
         protected internal virtual void OnNavigatedTo(NavigationEventArgs e) { }
+        protected internal virtual void OnNavigatedFrom(NavigationEventArgs e) { }
     }
 
     public class PhoneApplicationFrame : FrameworkElement
@@ -151,6 +152,8 @@ namespace Microsoft.Phone.Controls
 
         private void Show(PhoneApplicationPage page, NavigationMode mode)
         {
+            if (Content != null && Content != page)
+                Content.OnNavigatedFrom(new NavigationEventArgs(page.uri, mode));
             Content = page;
             navigating = true;
             try

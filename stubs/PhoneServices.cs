@@ -104,7 +104,7 @@ namespace Microsoft.Devices
     public class CameraOperationCompletedEventArgs : EventArgs { }
 
     /// <summary>The preview shows the image file that PHONE_CAMERA_FRAME names; unset, a blank 640x480 frame.</summary>
-    public class PhotoCamera
+    public class PhotoCamera : IDisposable
     {
         private static string framePath;
         private static DateTime frameTime;
@@ -126,6 +126,9 @@ namespace Microsoft.Devices
             int[] pixels = Preview().Pixels;
             Array.Copy(pixels, pixelData, Math.Min(pixels.Length, pixelData.Length));
         }
+
+        /// <summary>The stand-in holds no device, so there is nothing to release.</summary>
+        public void Dispose() { }
 
         internal void OnInitialized()
         {

@@ -221,17 +221,30 @@ namespace System.Windows.Threading
 
         public void Start()
         {
-            timer = new System.Threading.Timer(OnTimer, null, Interval, System.Threading.Timeout.InfiniteTimeSpan);
+            timer = new System.Threading.Timer(OnTimer);
+            timer.Change(Interval, System.Threading.Timeout.InfiniteTimeSpan);
+        }
+
+        /// <summary>As on the phone's one UI thread, no tick comes after Stop.</summary>
+        public void Stop()
+        {
+            lock (Dispatcher.UIThread)
+            {
+                timer.Dispose();
+                timer = null;
+            }
         }
 
         private void OnTimer(object state)
         {
             Dispatcher.Run(delegate
             {
-                if (Tick != null)
+                if (timer != null && Tick != null)
                     Tick(this, EventArgs.Empty);
             });
-            timer.Change(Interval, System.Threading.Timeout.InfiniteTimeSpan);
+            lock (Dispatcher.UIThread)
+                if (timer != null)
+                    timer.Change(Interval, System.Threading.Timeout.InfiniteTimeSpan);
         }
     }
 }

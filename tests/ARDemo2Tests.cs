@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
@@ -25,7 +26,8 @@ namespace Tests
             string[] pattern = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data/Marker_SLAR_16x16segments_80width.pat"))
                 .Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             Environment.SetEnvironmentVariable("PHONE_CAMERA_FRAME", Marker("a.png", 200, 180, 0, pattern));
-            var page = (ARDemo2.MainPage)Phone.Start("ARDemo2", "/MainPage.xaml").Content;
+            PhoneApplicationFrame frame = Phone.Start("ARDemo2", "/MainPage.xaml");
+            var page = (ARDemo2.MainPage)frame.Content;
 
             Phone.WaitUntil(() => page.Img.Visibility == Visibility.Visible);
             AssertProjects(page, 250, 250, 200, 180);
@@ -45,6 +47,18 @@ namespace Tests
             string[] other = Array.ConvertAll(pattern, v => (255 - int.Parse(v)).ToString());
             Environment.SetEnvironmentVariable("PHONE_CAMERA_FRAME", Marker("other.png", 200, 180, 0, other));
             Phone.WaitUntil(() => page.Img.Visibility == Visibility.Collapsed);
+
+            // Shown again after another page: only the page shown goes on looking for the marker.
+            frame.Navigate(new Uri("/MainPage.xaml", UriKind.Relative));
+            var left = (ARDemo2.MainPage)frame.Content;
+            Environment.SetEnvironmentVariable("PHONE_CAMERA_FRAME", Marker("a.png", 200, 180, 0, pattern));
+            Phone.WaitUntil(() => left.Img.Visibility == Visibility.Visible);
+            frame.GoBack();
+            Phone.WaitUntil(() => page.Img.Visibility == Visibility.Visible);
+            Environment.SetEnvironmentVariable("PHONE_CAMERA_FRAME", Phone.Png("none.png", 640, 480, (x, y) => 255));
+            Phone.WaitUntil(() => page.Img.Visibility == Visibility.Collapsed);
+            Thread.Sleep(200);
+            Assert.Equal(Visibility.Visible, left.Img.Visibility);
         }
 
         /// <summary>A 640x480 frame with a 160-pixel marker centred at (cx, cy): its dark frame, and

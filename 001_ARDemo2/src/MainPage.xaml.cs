@@ -111,6 +111,14 @@ namespace ARDemo2
             base.OnNavigatedTo(e);
         }
 
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            // OnNavigatedTo makes a new camera and timer on each visit, so release these ones.
+            dt.Stop();
+            cam.Dispose();
+            base.OnNavigatedFrom(e);
+        }
+
         void PhotoCameraInitialized(object sender, CameraOperationCompletedEventArgs e)
         {
             arDetector = new GenericMarkerDetector();

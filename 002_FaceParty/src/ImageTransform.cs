@@ -152,7 +152,7 @@ namespace FaceParty
 
 		#region Private Variables
 
-		private Size sourceSize;
+		private Size sourceSize = Size.Empty;
 		private Size viewSize;
 		private System.Windows.Media.Stretch stretch = System.Windows.Media.Stretch.None;
 
