@@ -44,18 +44,18 @@ namespace Tests
         {
             var transform = new ImageTransform { ViewSize = new Size(100, 100), SourceSize = new Size(200, 100) };
 
-            transform.Strech = Stretch.Uniform;
+            transform.Stretch = Stretch.Uniform;
             Assert.Equal(new[] { 100.0, 75.0 }, new[] { transform.XImageToView(200), transform.YImageToView(100) });
             Assert.Equal(new[] { 100.0, 50.0 }, new[] { transform.XViewToImage(50), transform.YViewToImage(50) });
 
-            transform.Strech = Stretch.UniformToFill;
+            transform.Stretch = Stretch.UniformToFill;
             Assert.Equal(new[] { 50.0, 50.0 }, new[] { transform.XImageToView(100), transform.YImageToView(50) });
             Assert.Equal(new[] { 150.0, 100.0 }, new[] { transform.XViewToImage(100), transform.YViewToImage(100) });
 
-            transform.Strech = Stretch.Fill;
+            transform.Stretch = Stretch.Fill;
             Assert.Equal(new[] { 50.0, 100.0 }, new[] { transform.XImageToView(100), transform.YImageToView(100) });
 
-            transform.Strech = Stretch.None;
+            transform.Stretch = Stretch.None;
             Assert.Equal(new[] { -50.0, 0.0 }, new[] { transform.XImageToView(0), transform.YImageToView(0) });
         }
     }

@@ -40,7 +40,7 @@ namespace FaceParty
                 photo.SetSource(stream);
             }
             PhotoImage.Source = photo;
-            transform.Strech = Stretch.Uniform;
+            transform.Stretch = Stretch.Uniform;
             transform.ViewSize = new Size(PhotoImage.Width, PhotoImage.Height);
             transform.SourceSize = new Size(photo.PixelWidth, photo.PixelHeight);
 

@@ -16,27 +16,23 @@ namespace FaceParty
 		{
 			// Zero scale comes from a zero view size in Fill, Uniform or UniformToFill.
 			Debug.Assert(ScaleX != 0);
-			double image = (x - OriginX) / ScaleX;
-			return image;
+			return (x - OriginX) / ScaleX;
 		}
 
 		public double YViewToImage(double y)
 		{
 			Debug.Assert(ScaleY != 0);
-			double image = (y - OriginY) / ScaleY;
-			return image;
+			return (y - OriginY) / ScaleY;
 		}
 
 		public double XImageToView(double x)
 		{
-			double view = x * ScaleX + OriginX;
-			return view;
+			return x * ScaleX + OriginX;
 		}
 
 		public double YImageToView(double y)
 		{
-			double view = y * ScaleY + OriginY;
-			return view;
+			return y * ScaleY + OriginY;
 		}
 		#endregion
 
@@ -74,7 +70,7 @@ namespace FaceParty
 			}
 		}
 
-		public System.Windows.Media.Stretch Strech
+		public System.Windows.Media.Stretch Stretch
 		{
 			get { return stretch; }
 			set
@@ -97,7 +93,7 @@ namespace FaceParty
 			if (sourceSize == Size.Empty)
 				return;
 
-			switch (Strech)
+			switch (Stretch)
 			{
 				case System.Windows.Media.Stretch.None: // keep original size, centered in view
 					ScaleY = ScaleX = 1;
