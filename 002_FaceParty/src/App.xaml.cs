@@ -102,7 +102,7 @@ namespace FaceParty
         private void Application_UnhandledException(object sender, ApplicationUnhandledExceptionEventArgs e)
         {
             // Every unhandled exception is shown in a message box, debugger or not.
-            MessageBox.Show((e.ExceptionObject).ToString());
+            MessageBox.Show(e.ExceptionObject.ToString());
             if (Debugger.IsAttached)
             {
                 // An unhandled exception has occurred; break into the debugger

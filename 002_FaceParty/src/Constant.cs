@@ -45,6 +45,6 @@ namespace FaceParty
 
         internal static readonly string WindowsLiveAppId = "your-app-id";
 
-        internal static readonly string WinsowsLiveAppSecret = "your-app-secret";
+        internal static readonly string WindowsLiveAppSecret = "your-app-secret";
     }
 }
