@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
+using FaceParty.Common;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Tasks;
 using Microsoft.Xna.Framework.Media;
@@ -91,7 +92,7 @@ namespace FaceParty
             {
                 persistence.PhotoManager.BeginEditNewPhoto(this.chosenPhoto);
                 this.NavigationService.Navigated -= NavigationService_Navigated;
-                this.NavigationService.Navigate(new Uri("/EditPage.xaml", UriKind.Relative));
+                this.NavigationService.Navigate(new Uri(ConstantUrls.EditPage, UriKind.Relative));
             }
         }
 
@@ -122,7 +123,7 @@ namespace FaceParty
                 Picture pic = lib.GetPictureFromToken(pair["token"]);
                 this.chosenPhoto = pic.GetImage();
                 persistence.PhotoManager.BeginEditNewPhoto(this.chosenPhoto);
-                this.NavigationService.Navigate(new Uri("/EditPage.xaml", UriKind.Relative));                
+                this.NavigationService.Navigate(new Uri(ConstantUrls.EditPage, UriKind.Relative));                
             }
 
             base.OnNavigatedTo(e);
@@ -147,7 +148,7 @@ namespace FaceParty
             RecentList.Selected += (sender, e) => 
             {
                 persistence.PhotoManager.BeginEditPhoto(RecentList.SelectedPhoto);
-                this.NavigationService.Navigate(new Uri("/EditPage.xaml", UriKind.Relative));            
+                this.NavigationService.Navigate(new Uri(ConstantUrls.EditPage, UriKind.Relative));            
             };
 
             RecentList.Deleted += (sender, e) =>
